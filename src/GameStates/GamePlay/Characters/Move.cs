@@ -1,0 +1,21 @@
+namespace SydaTro.GameStates.GamePlay.Characters
+{
+    /// <summary>
+    /// Enumeration of all of the character moves.
+    /// </summary>
+    public enum Move
+    {
+        /// <summary>
+        /// Moves a character can perform, including movement and idle as well as attacks.
+        /// </summary>
+        RightKick,
+        LeftKick,
+        RightPunch,
+        LeftPunch,
+        Jump,
+        Block,
+        MoveForward,
+        MoveBack,
+        Idle
+    }
+}

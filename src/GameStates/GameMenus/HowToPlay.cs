@@ -3,6 +3,7 @@ using Microsoft.DirectX.Direct3D;
 using Microsoft.DirectX;
 using System.Drawing;
 using System.Drawing.Text;
+using Font = Microsoft.DirectX.Direct3D.Font;
 
 namespace SydaTro.GameStates.GameMenus
 {

@@ -6,6 +6,7 @@ using Microsoft.DirectX;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Text;
+using Font = Microsoft.DirectX.Direct3D.Font;
 
 
 

@@ -10,7 +10,7 @@ namespace SydaTro.GameStates.GameMenus.GameButtons
     public class ButtonList
     {
         /// <summary>
-        /// Survives Clear, so a new menu starts from whatever index the previous one left.
+        /// Clear sets it back to the first button, so a new menu starts from there.
         /// </summary>
         private static int selectedIndex = 0;
         private static List<IGameButton> gbs = new List<IGameButton>();
@@ -36,7 +36,7 @@ namespace SydaTro.GameStates.GameMenus.GameButtons
                 KeyEventArgs ke = (KeyEventArgs)e;
                 if (ke.KeyCode == Keys.Return || ke.KeyCode == Keys.Space)
                 {
-                    // Throws if the list is empty or selectedIndex points past a shortened list.
+                    // Throws if the list is empty.
                     gbs[selectedIndex].DoClick();
                     return;
                 }
@@ -136,6 +136,7 @@ namespace SydaTro.GameStates.GameMenus.GameButtons
         public static void Clear()
         {
             gbs.Clear();
+            selectedIndex = 0;
         }
 
         public static void Render(GameForm gf)

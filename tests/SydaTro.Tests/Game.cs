@@ -74,13 +74,19 @@ namespace SydaTro.Tests
         }
 
         /// <summary>
-        /// A key pressed and released, then a frame.
+        /// A key pressed and released by a player, so frames pass while it is held.
         /// </summary>
         public void Press(Keys key)
         {
             KeyDown(key);
+            Frame();
             KeyUp(key);
             Frame();
+        }
+
+        public void MouseMove(int x, int y)
+        {
+            Call(Form, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
         }
 
         /// <summary>
@@ -89,7 +95,7 @@ namespace SydaTro.Tests
         public void Click(int x, int y)
         {
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-            Call(Form, "OnMouseMove", e);
+            MouseMove(x, y);
             Call(Form, "OnMouseDown", e);
             Call(Form, "OnMouseClick", e);
             Call(Form, "OnMouseUp", e);

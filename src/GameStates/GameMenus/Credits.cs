@@ -272,14 +272,14 @@ namespace SydaTro.GameStates.GameMenus
             using (Sprite sprite = new Sprite(device))
             {
                 sprite.Begin(SpriteFlags.AlphaBlend);
-                sprite.Draw(stars, new Rectangle(0, 0, 2048, 768), center, start, Color.FromArgb(255, r, b, g));
+                sprite.Draw(stars, new Rectangle(0, 0, 2048, 768), center, start, Color.FromArgb(255, r, g, b));
                 sprite.End();
             }
             start = new Vector3(position - 2048, 0, 0);
             using (Sprite sprite = new Sprite(device))
             {
                 sprite.Begin(SpriteFlags.AlphaBlend);
-                sprite.Draw(stars, new Rectangle(0, 0, 2048, 768), center, start, Color.FromArgb(255, r, b, g));
+                sprite.Draw(stars, new Rectangle(0, 0, 2048, 768), center, start, Color.FromArgb(255, r, g, b));
                 sprite.End();
             }
 
@@ -395,9 +395,9 @@ namespace SydaTro.GameStates.GameMenus
         public void Input(InputMethod im, EventArgs e)
         {
 
-            // Mouse movement and form closing are ignored; any other input loads the main menu
-            // once, and Update makes the switch.
-            if (!_isChangingState && (im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed))
+            // Mouse movement, key releases and form closing are ignored; any other input loads the
+            // main menu once, and Update makes the switch.
+            if (!_isChangingState && (im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed && im != InputMethod.OnKeyUp))
             {
                 gr = new GameReference(this.device, gf);
                 ng = new MainMenu(gr);

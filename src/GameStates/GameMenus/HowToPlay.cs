@@ -127,9 +127,9 @@ namespace SydaTro.GameStates.GameMenus
 
         public void Input(InputMethod im, EventArgs e) 
         {
-            // Mouse movement and closing the form never advance the page. The _isChangingState
-            // guard stops a second key press from loading the next page again.
-            if (!_isChangingState && im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed)
+            // Mouse movement, key releases and closing the form never advance the page. The
+            // _isChangingState guard stops a second key press from loading the next page again.
+            if (!_isChangingState && im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed && im != InputMethod.OnKeyUp)
             {
                 // The next page gets its own GameReference instead of this state's one.
                 gr = new GameReference(device, gf);

@@ -121,10 +121,10 @@ namespace SydaTro.GameStates.GameMenus
 
         public void Input(InputMethod im, EventArgs e)
         {
-            // Mouse moves and form closing are ignored, and once a change is pending further input
-            // does nothing, so the menu is built only once.
+            // Mouse moves, key releases and form closing are ignored, and once a change is pending
+            // further input does nothing, so the menu is built only once.
             if (_isChangingState != true && im != InputMethod.OnMouseMove
-                && im != InputMethod.OnFormClosed)
+                && im != InputMethod.OnFormClosed && im != InputMethod.OnKeyUp)
             {
                 // A fresh reference is made, so the main menu starts with no fighters or level and
                 // its loaded flag starts off.

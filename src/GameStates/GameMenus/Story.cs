@@ -373,9 +373,9 @@ namespace SydaTro.GameStates.GameMenus
 
         public void Input(InputMethod im, EventArgs e)
         {
-            // Any key or button press skips the story. Mouse moves and form closing are ignored,
-            // and the guard prevents loading the menu twice.
-            if (!_isChangingState && im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed)
+            // Any key or button press skips the story. Mouse moves, key releases and form closing
+            // are ignored, and the guard prevents loading the menu twice.
+            if (!_isChangingState && im != InputMethod.OnMouseMove && im != InputMethod.OnFormClosed && im != InputMethod.OnKeyUp)
             {
                 gr = new GameReference(device, gf);
                 ng = new MainMenu(gr);

@@ -45,11 +45,11 @@ namespace SydaTro.GameStates.GamePlay.Characters
 
             // Kick and right punch sheets are 1800x600, two rows of six cells, so these animations
             // can use more than one row.
-            Texture t4 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\RockSlide\\rightkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            Texture t4 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\rightkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             // Non-looping, unlike walk, idle and back, so the move plays once.
             m_rkick = new MoveAnimation(false, t4, frame_width, frame_height, 7, 6, 60);
 
-            Texture t5 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\RockSlide\\leftkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            Texture t5 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\leftkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             m_lkick = new MoveAnimation(false, t5, frame_width, frame_height, 10, 6, 45);
 
 

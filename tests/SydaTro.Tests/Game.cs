@@ -63,6 +63,12 @@ namespace SydaTro.Tests
             }
         }
 
+        public void FramesFor(int milliseconds)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            FramesUntil(() => sw.ElapsedMilliseconds >= milliseconds);
+        }
+
         public void KeyDown(Keys key)
         {
             Call(Form, "OnKeyDown", new KeyEventArgs(key));

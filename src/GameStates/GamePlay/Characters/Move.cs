@@ -10,8 +10,8 @@ namespace SydaTro.GameStates.GamePlay.Characters
         /// </summary>
         RightKick,
         LeftKick,
-        RightPunch,
         LeftPunch,
+        RightPunch,
         Jump,
         Block,
         MoveForward,

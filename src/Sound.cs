@@ -152,6 +152,7 @@ namespace SydaTro
             }
             set
             {
+                volume = value;
                 if (snd != null)
                 {
                     snd.Volume = value;

@@ -37,7 +37,7 @@ namespace SydaTro
         }
 
         /// <summary>
-        /// The writer drains the queue once more before checking stop, so lines queued before this
+        /// The writer drains the queue once more after it sees stop, so lines queued before this
         /// call still reach the file.
         /// </summary>
         public void Stop()
@@ -47,8 +47,11 @@ namespace SydaTro
 
         private void Write()
         {
+            bool stopping;
             do
             {
+                // Read before the drain, so every line queued before Stop is in this drain.
+                stopping = stop;
                 lock (data)
                 {
                     while (data.Count > 0)
@@ -60,7 +63,7 @@ namespace SydaTro
                 }
                 sw.Flush();
                 Thread.Sleep(200);
-            } while (!stop);
+            } while (!stopping);
         }
     }
 }

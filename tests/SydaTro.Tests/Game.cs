@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SydaTro.GameStates;
+using WiimoteLib;
 using Xunit;
 
 // The game keeps its state in statics (ButtonList) and reads files from the working directory.
@@ -21,19 +22,26 @@ namespace SydaTro.Tests
 
         public Game()
         {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Graphics")))
-            {
-                dir = dir.Parent;
-            }
-            Directory.SetCurrentDirectory(Path.Combine(dir.FullName, "src", "bin", "Debug"));
-
+            EnterBinFolder();
             Form = new GameForm();
             Form.Show();
             GameLoad gm = new GameLoad(Form);
             Form.gs = gm;
             Form.gs.Load();
             Frame();
+        }
+
+        /// <summary>
+        /// The game reads its files from ..\..\, so it runs from src/bin/Debug.
+        /// </summary>
+        public static void EnterBinFolder()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Graphics")))
+            {
+                dir = dir.Parent;
+            }
+            Directory.SetCurrentDirectory(Path.Combine(dir.FullName, "src", "bin", "Debug"));
         }
 
         public IGameState State
@@ -88,6 +96,29 @@ namespace SydaTro.Tests
             Frame();
             KeyUp(key);
             Frame();
+        }
+
+        /// <summary>
+        /// The Wii remote sends a report, and the form runs what its handler posted.
+        /// </summary>
+        public void Remote(WiimoteState state)
+        {
+            Form.wm.Report(state);
+            Pump();
+        }
+
+        /// <summary>
+        /// Runs what the remote's handlers posted to the form. The form is hidden meanwhile, as its
+        /// paint loop would otherwise never let the queue run dry.
+        /// </summary>
+        public void Pump()
+        {
+            Form.Visible = false;
+            Application.DoEvents();
+            if (!Form.IsDisposed)
+            {
+                Form.Visible = true;
+            }
         }
 
         public void MouseMove(int x, int y)

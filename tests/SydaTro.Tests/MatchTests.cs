@@ -1,8 +1,11 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
+using Microsoft.DirectX.DirectInput;
 using SydaTro.GameStates.GameMenus.GameButtons;
 using SydaTro.GameStates.GamePlay.Characters;
+using WiimoteLib;
 using Xunit;
 using GamePlay = SydaTro.GameStates.GamePlay.GamePlay;
 using MainMenu = SydaTro.GameStates.GameMenus.MainMenu;
@@ -29,6 +32,7 @@ namespace SydaTro.Tests
         public void Dispose()
         {
             game.Dispose();
+            Manager.DetachAll();
         }
 
         private bool Is(string field)
@@ -171,6 +175,42 @@ namespace SydaTro.Tests
             game.Press(Keys.Down);
             game.KeyDown(Keys.Return);
             Assert.True(game.Form.IsDisposed);
+        }
+
+        [Fact]
+        public void RemoteSwingPunchesAndItsHitRumbles()
+        {
+            StartMatch();
+            Fight();
+            CloseIn();
+            WiimoteState swing = DeviceTests.Remote(100);
+            swing.AccelState.Y = 1.2f;
+            swing.AccelState.Z = 1.3f;
+            game.Remote(swing);
+            Thread.Sleep(70);
+            game.Remote(swing);
+            Assert.Equal(Move.LeftPunch, player1.CurrentMove);
+
+            game.FramesUntil(() => game.Form.wm.Rumble);
+            Thread.Sleep(250);
+            game.Remote(DeviceTests.Remote(100));
+            Assert.False(game.Form.wm.Rumble);
+        }
+
+        [Fact]
+        public void ControllerSwingsKick()
+        {
+            DeviceInstance first = Manager.Attach(), second = Manager.Attach();
+            first.Reading = new JoystickState { X = 900, Y = 10, Z = 900 };
+            StartMatch();
+            game.Frame();
+            Assert.Equal(Move.LeftKick, player1.CurrentMove);
+
+            first.Reading = new JoystickState();
+            game.FramesUntil(() => player1.CurrentMove == Move.Idle);
+            second.Reading = new JoystickState { X = -900, Y = 10, Z = 900 };
+            game.Frame();
+            Assert.Equal(Move.RightKick, player1.CurrentMove);
         }
     }
 }

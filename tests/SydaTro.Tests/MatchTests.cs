@@ -100,22 +100,23 @@ namespace SydaTro.Tests
             Assert.Equal(touching, player1.CurrentPosition);
             game.KeyUp(Keys.D);
 
-            // A punch plays to its end: walking can't cut it short.
+            // A punch adds no kick values.
             int health = player2.Health, position = player2.CurrentPosition;
+            Attack(Keys.Q);
+            Assert.Equal(new[] { health - 20, position + 35 }, new[] { player2.Health, player2.CurrentPosition });
+            Assert.NotNull(Game.Field<CollideAnimation>(game.State, "ca"));
+
+            // Against a block: a quarter of the damage and half the push. Walking can't cut the
+            // punch short.
+            CloseIn();
+            health = player2.Health;
+            position = player2.CurrentPosition;
+            game.KeyDown(Keys.K);
             game.KeyDown(Keys.W);
             game.KeyDown(Keys.D);
             Assert.Equal(Move.LeftPunch, player1.CurrentMove);
             game.KeyUp(Keys.D);
             Attack(Keys.W);
-            Assert.Equal(new[] { health - 20, position + 35 }, new[] { player2.Health, player2.CurrentPosition });
-            Assert.NotNull(Game.Field<CollideAnimation>(game.State, "ca"));
-
-            // Against a block: a quarter of the damage and half the push.
-            CloseIn();
-            health = player2.Health;
-            position = player2.CurrentPosition;
-            game.KeyDown(Keys.K);
-            Attack(Keys.Q);
             Assert.Equal(new[] { health - 5, position + 17 }, new[] { player2.Health, player2.CurrentPosition });
 
             // A kick adds its kick values to the punch's.

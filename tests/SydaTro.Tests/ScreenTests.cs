@@ -92,6 +92,26 @@ namespace SydaTro.Tests
         }
 
         [Fact]
+        public void AChangedPickUnpressesOnlyThatPlayersEarlierFighter()
+        {
+            using (Game game = new Game())
+            {
+                game.Click(500, PlayGame);
+                List<IGameButton> buttons = ButtonList.Items.ToList();
+                game.Click(100, 400);
+                game.Click(350, 400);
+                game.Click(600, 400);
+
+                Assert.Equal("Tempest", Game.Field<Character>(game.State, "player1").CharName);
+                // What each button draws after the last click: player 1's Rockslide is normal
+                // again, Tempest and player 2's Rockslide are pressed.
+                Assert.Equal(
+                    new[] { "btnO", "btnDownO", "btnDownO", "btnO" }.Select((name, i) => Game.Field<object>(buttons[i], name)),
+                    buttons.Select(b => Game.Field<object>(b, "curState")));
+            }
+        }
+
+        [Fact]
         public void EscapeLeavesCharacterSelectForTheMainMenu()
         {
             using (Game game = new Game())

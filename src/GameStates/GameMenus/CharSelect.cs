@@ -88,12 +88,14 @@ namespace SydaTro.GameStates.GameMenus
         /// </summary>
         public void P1Tempest(IGameState gs, GameReference gr)
         {
+            ResetGroup(1);
             p1 = new Tempest(gr, true);
             Player1Selected = true;
         }
 
         public void P2Tempest(IGameState gs, GameReference gr)
         {
+            ResetGroup(2);
             p2 = new Tempest(gr, false);
             Player2Selected = true;
         }
@@ -103,12 +105,14 @@ namespace SydaTro.GameStates.GameMenus
         /// </summary>
         public void P1Hercules(IGameState gs, GameReference gr)
         {
+            ResetGroup(1);
             p1 = new Rockslide(gr, true);
             Player1Selected = true;
         }
 
         public void P2Hercules(IGameState gs, GameReference gr)
         {
+            ResetGroup(2);
             p2 = new Rockslide(gr, false);
             Player2Selected = true;
         }

@@ -66,12 +66,12 @@ namespace SydaTro.GameStates.GameMenus.GameButtons
 
         public void DoClick()
         {
-            // After a click the idle and hover textures point to the pressed one, so the button
-            // looks pressed until Reset.
+            // The handler runs first, as it may Reset this button's group. After a click the idle
+            // and hover textures point to the pressed one, so the button looks pressed until Reset.
+            click(gs,gr);
+
             btn = btnDown; 
             btnOver = btnDown;
-            
-            click(gs,gr);
         }
 
         public int Left

@@ -235,13 +235,13 @@ namespace SydaTro
                 timeFrame = timer.ElapsedMilliseconds - timeElapsed;
                 // Samples where any axis reads exactly zero are ignored, and the timer is not
                 // reset for them.
-                if (_rawDevice.CurrentJoystickState.X != 0 && _rawDevice.CurrentJoystickState.Y != 0 && _rawDevice.CurrentJoystickState.Z != 0)
+                if (CurrentJoystickState.X != 0 && CurrentJoystickState.Y != 0 && CurrentJoystickState.Z != 0)
                 {
                     try
                     {
                         // Integer division by the elapsed time; a zero interval throws, and the
                         // catch drops that sample.
-                        _acceleration = new Point(_rawDevice.CurrentJoystickState.X / timeFrame, _rawDevice.CurrentJoystickState.Y / timeFrame, _rawDevice.CurrentJoystickState.Z / timeFrame);
+                        _acceleration = new Point(CurrentJoystickState.X / timeFrame, CurrentJoystickState.Y / timeFrame, CurrentJoystickState.Z / timeFrame);
                         timeElapsed = timer.ElapsedMilliseconds;
                         // Keeps only the last numHistory samples.
                         if (history.Count >= numHistory)

@@ -422,14 +422,14 @@ namespace SydaTro
                 else if (ws.NunchukState.X < 0.1f && ws.NunchukState.X > -0.1f && analogStickLeft == true)
                 {
                     gs.Input(InputMethod.OnKeyUp, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.A));
-                    gs.Input(InputMethod.OnKeyDown, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Up));
+                    gs.Input(InputMethod.OnKeyDown, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Left));
                     analogStickLeft = false;
                 }
 
                 else if (ws.NunchukState.X < 0.1f && ws.NunchukState.X > -0.1f && analogStickRight == true)
                 {
                     gs.Input(InputMethod.OnKeyUp, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.D));
-                    gs.Input(InputMethod.OnKeyDown, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Down));
+                    gs.Input(InputMethod.OnKeyDown, new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Right));
                     analogStickRight = false;
                 }
 

@@ -42,12 +42,11 @@ namespace SydaTro
                 try
                 {
                     pList.Add(Audio.FromFile(playList[pos]));
-                    // A file that fails to load is never removed, so the loop retries it
-                    // indefinitely.
-                    playList.RemoveAt(pos);
                 }
                 catch (Exception)
                 { }
+                // A file that fails to load is removed too, and left out of the playlist.
+                playList.RemoveAt(pos);
             }
         }
 
@@ -127,12 +126,13 @@ namespace SydaTro
                 if (!infiniteLoop)
                 {
                     loopCount--;
-                    if (loopCount <= 0)
-                    {
-                        snd.Ending -= new EventHandler(snd_Ending);
-                        snd.Dispose();
-                    }
                 }
+            }
+            else
+            {
+                // The last play has ended.
+                snd.Ending -= new EventHandler(snd_Ending);
+                snd.Dispose();
             }
         }
 
@@ -144,7 +144,7 @@ namespace SydaTro
                 {
                     return snd.Volume;
                 }
-                else if (pList[listPos] != null)
+                else if (pList != null && pList.Count > 0)
                 {
                     return pList[listPos].Volume;
                 }
@@ -189,6 +189,8 @@ namespace SydaTro
             // The count is reduced by one because the first play is not a repeat; playSound(1)
             // plays once.
             this.loopCount = loopCount = loopCount - 1;
+            // Detached first, so a repeated call leaves one handler.
+            snd.Ending -= new EventHandler(snd_Ending);
             snd.Ending += new EventHandler(snd_Ending);
             playSound();
         }

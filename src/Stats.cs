@@ -25,6 +25,7 @@ namespace SydaTro
             sw = new StreamWriter("out"+DateTime.Now.ToFileTime().ToString()+".txt",true);
             pq = new Thread(Write);
             pq.Priority = ThreadPriority.Lowest;
+            pq.IsBackground = true;
             pq.Start();
         }
 

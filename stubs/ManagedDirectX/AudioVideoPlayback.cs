@@ -1,6 +1,7 @@
 // Stand-in for Managed DirectX 1.1, Microsoft.DirectX.AudioVideoPlayback. No sound device can be
 // had here, so Audio is silent: it opens its file, keeps whether it is playing, and raises Ending
-// only when a test ends the track with End, standing in for the end of playback.
+// only when a test ends the track with End, standing in for the end of playback. An ended track
+// that was not stopped plays again once it is sought.
 using System;
 using System.IO;
 
@@ -16,6 +17,9 @@ namespace Microsoft.DirectX.AudioVideoPlayback
         public double CurrentPosition { get; set; }
         public bool Playing { get; private set; }
 
+        // Set by Play, cleared by Stop and Dispose, and kept when the track ends.
+        private bool started;
+
         public static Audio FromFile(string fileName)
         {
             File.OpenRead(fileName).Dispose();
@@ -24,22 +28,23 @@ namespace Microsoft.DirectX.AudioVideoPlayback
 
         public void Play()
         {
-            Playing = true;
+            started = Playing = true;
         }
 
         public void Stop()
         {
-            Playing = false;
+            started = Playing = false;
         }
 
         public void SeekCurrentPosition(double time, SeekPositionFlags flags)
         {
             CurrentPosition = time;
+            Playing = started;
         }
 
         public void Dispose()
         {
-            Playing = false;
+            started = Playing = false;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for Managed DirectX 1.1, Microsoft.DirectX.DirectInput. No input device can be had
 // here: the keyboard and mouse report nothing pressed, and the only game controllers are those
-// that a test attaches with Manager.Attach and gives a reading.
+// that a test attaches with Manager.Attach and gives a reading. Once unplugged (DetachAll), a
+// controller has lost its input and can't be read.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
@@ -103,6 +104,10 @@ namespace Microsoft.DirectX.DirectInput
         }
     }
 
+    public class InputLostException : DirectXException
+    {
+    }
+
     public class Device
     {
         // The attached controller this device reads; null for the keyboard and the mouse.
@@ -137,7 +142,14 @@ namespace Microsoft.DirectX.DirectInput
 
         public JoystickState CurrentJoystickState
         {
-            get { return controller != null ? controller.Reading : new JoystickState(); }
+            get
+            {
+                if (controller != null && Manager.Find(controller.InstanceGuid) == null)
+                {
+                    throw new InputLostException();
+                }
+                return controller != null ? controller.Reading : new JoystickState();
+            }
         }
 
         public MouseState CurrentMouseState

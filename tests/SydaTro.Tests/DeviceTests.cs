@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.DirectX.AudioVideoPlayback;
 using Microsoft.DirectX.DirectInput;
@@ -117,6 +118,26 @@ namespace SydaTro.Tests
             }
             Assert.Equal(tracks.Count, played.Take(tracks.Count).Distinct().Count());
             Assert.Same(played[0], played[tracks.Count]);
+
+            // A track that can't be loaded is left out.
+            List<string> files = new List<string> { "..\\..\\Audio\\Music\\Track1.mp3", "..\\..\\Audio\\Music\\Missing.mp3" };
+            Task<Sound> load = Task.Run(() => new Sound(files));
+            Assert.True(load.Wait(5000));
+            Assert.Single(Game.Field<List<Audio>>(load.Result, "pList"));
+        }
+
+        [Fact]
+        public void ASoundRepeatsAsOftenAsAsked()
+        {
+            Game.EnterBinFolder();
+            Sound hit = new Sound("..\\..\\Audio\\Hit1.mp3");
+            hit.playSound(2);
+            Audio track = Game.Field<Audio>(hit, "snd");
+            Assert.True(SpinWait.SpinUntil(() => track.Playing, 5000));
+            track.End();
+            Assert.True(track.Playing);
+            track.End();
+            Assert.False(track.Playing);
         }
 
         [Fact]
@@ -126,6 +147,8 @@ namespace SydaTro.Tests
             Directory.CreateDirectory(folder);
             Directory.SetCurrentDirectory(folder);
             Stats stats = new Stats();
+            // It doesn't keep the game from quitting.
+            Assert.True(Game.Field<Thread>(stats, "pq").IsBackground);
             Thread.Sleep(50);
             stats.Append("first");
             stats.Append("second");

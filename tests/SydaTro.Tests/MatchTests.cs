@@ -212,6 +212,10 @@ namespace SydaTro.Tests
             second.Reading = new JoystickState { X = -900, Y = 10, Z = 900 };
             game.Frame();
             Assert.Equal(Move.RightKick, player1.CurrentMove);
+
+            // Unplugged in the match, the controllers read as idle.
+            Manager.DetachAll();
+            game.FramesUntil(() => player1.CurrentMove == Move.Idle);
         }
     }
 }

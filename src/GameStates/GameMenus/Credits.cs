@@ -102,6 +102,7 @@ namespace SydaTro.GameStates.GameMenus
                
 
             }
+            sr.Close();
             bfont = new Font(device, new System.Drawing.Font("Continuum Medium", 18.0f, FontStyle.Regular));
             pfont = new Font(device, new System.Drawing.Font("Verdana", 10.0f, FontStyle.Bold));
             // Marks loading as done; Update switches state only while this flag is set.

@@ -115,6 +115,7 @@ namespace SydaTro.GameStates.GameMenus
                 line = sr.ReadLine();
                 StoryText.Add(line);
             }
+            sr.Close();
 
             bfont = new Font(device, new System.Drawing.Font("Continuum Light", 12f, FontStyle.Regular));
             pfont = new Font(device, new System.Drawing.Font("Verdana", 10.0f, FontStyle.Bold));

@@ -201,11 +201,11 @@ namespace SydaTro.GameStates.GamePlay
                 {
                     if (CheckReturn[0] != null)
                     {
-                        Microsoft.DirectX.DirectInput.JoystickState joystickState = CheckReturn[0].RawDevice.CurrentJoystickState; //  Get joystick state
+                        Microsoft.DirectX.DirectInput.JoystickState joystickState = CheckReturn[0].CurrentJoystickState; //  Get joystick state
 
                         // This is the magnitude of the controller's X/Z reading. A value above
                         // 1100 counts as a swing and triggers a kick.
-                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[0].RawDevice.CurrentJoystickState.Z, 2));
+                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[0].CurrentJoystickState.Z, 2));
 
                         if (result > 1100 && player1 != null)
                         {
@@ -218,9 +218,9 @@ namespace SydaTro.GameStates.GamePlay
                 {
                     if (CheckReturn[1] != null)
                     {
-                       Microsoft.DirectX.DirectInput.JoystickState joystickState = CheckReturn[1].RawDevice.CurrentJoystickState; //  Get joystick state
+                       Microsoft.DirectX.DirectInput.JoystickState joystickState = CheckReturn[1].CurrentJoystickState; //  Get joystick state
 
-                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[1].RawDevice.CurrentJoystickState.Z, 2));
+                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[1].CurrentJoystickState.Z, 2));
 
                         if (result > 1100 && player1 != null)
                         {

@@ -237,15 +237,15 @@ namespace SydaTro.GameStates.GamePlay.Characters
         {
             get
             {
-                // MoveBack and Idle both return the walk animation here, although NextFrame draws
-                // MoveBack and Idle from their own animations.
+                // Idle returns the walk animation here, although NextFrame draws Idle from its own
+                // animation.
                 if (cMove == Move.MoveForward)
                 {
                     return m_walk;
                 }
                 else if (cMove == Move.MoveBack)
                 {
-                    return m_walk;
+                    return m_back;
                 }
                 else if (cMove == Move.Block)
                 {

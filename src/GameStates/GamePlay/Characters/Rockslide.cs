@@ -29,41 +29,41 @@ namespace SydaTro.GameStates.GamePlay.Characters
             Health = 600;      
             // Captured after Health is set so the full value is 600 for this fighter.
             fullHealth = Health;
-            Texture t = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\walk.png", 1800, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            Texture walk = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\walk.png", 1800, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             // Looping walk cycle from an 1800x300 sheet, which holds six 300-pixel cells in one
             // row.
-            m_walk = new MoveAnimation(true, t, frame_width, frame_height, 5, 6, 60);
+            m_walk = new MoveAnimation(true, walk, frame_width, frame_height, 5, 6, 60);
 
 
-            Texture t2 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\idle.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-            m_idle = new MoveAnimation(true, t2, frame_width, frame_height, 4, 5, 100);
+            Texture idle = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\idle.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            m_idle = new MoveAnimation(true, idle, frame_width, frame_height, 4, 5, 100);
 
 
-            Texture t3 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\back.png", 1800, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-             m_back = new MoveAnimation(true, t3, frame_width, frame_height, 5, 6, 60);
+            Texture back = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\back.png", 1800, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+             m_back = new MoveAnimation(true, back, frame_width, frame_height, 5, 6, 60);
 
 
             // Kick and right punch sheets are 1800x600, two rows of six cells, so these animations
             // can use more than one row.
-            Texture t4 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\rightkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            Texture rightKick = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\rightkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             // Non-looping, unlike walk, idle and back, so the move plays once.
-            m_rkick = new MoveAnimation(false, t4, frame_width, frame_height, 7, 6, 60);
+            m_rkick = new MoveAnimation(false, rightKick, frame_width, frame_height, 7, 6, 60);
 
-            Texture t5 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\leftkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-            m_lkick = new MoveAnimation(false, t5, frame_width, frame_height, 10, 6, 45);
+            Texture leftKick = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\leftkick.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            m_lkick = new MoveAnimation(false, leftKick, frame_width, frame_height, 10, 6, 45);
 
 
-            Texture t6 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\rightpunch.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-            m_rpunch = new MoveAnimation(false, t6, frame_width, frame_height, 6, 6, 65);
+            Texture rightPunch = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\rightpunch.png", 1800, 600, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            m_rpunch = new MoveAnimation(false, rightPunch, frame_width, frame_height, 6, 6, 65);
 
 
             // The left punch sheet is a single 1500x300 row, five cells across.
-            Texture t7 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\leftpunch.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-            m_lpunch = new MoveAnimation(false, t7, frame_width, frame_height, 4, 6, 80);
+            Texture leftPunch = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\leftpunch.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            m_lpunch = new MoveAnimation(false, leftPunch, frame_width, frame_height, 4, 6, 80);
 
 
-            Texture t8 = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\block.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
-            m_block = new MoveAnimation(false, t8, frame_width, frame_height,  4, 5, 100);
+            Texture block = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Rockslide\\block.png", 1500, 300, 1,0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            m_block = new MoveAnimation(false, block, frame_width, frame_height,  4, 5, 100);
            
 
         }

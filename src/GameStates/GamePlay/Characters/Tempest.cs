@@ -29,17 +29,17 @@ namespace SydaTro.GameStates.GamePlay.Characters
             // any default from the base class.
             fullHealth = Health;
 
-            Texture idle = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\walk.png"
+            Texture walk = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\walk.png"
                 , 1800, 1200, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
             // The 1800x1200 sheet holds 6 columns by 4 rows of 300x300 cells, which gives room for
             // the 18 frames requested.
-            m_walk = new MoveAnimation(true, idle, frame_width, frame_height, 18, 6, 50);
+            m_walk = new MoveAnimation(true, walk, frame_width, frame_height, 18, 6, 50);
 
-            Texture retreat = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\idle.png"
+            Texture idle = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\idle.png"
                 , 1200, 300, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
             // The 1200x300 sheet is one row of 4 cells; only 3 are used, at 200 per frame, which
             // is the slowest move here.
-            m_idle = new MoveAnimation(true, retreat, frame_width, frame_height, 3, 6, 200);
+            m_idle = new MoveAnimation(true, idle, frame_width, frame_height, 3, 6, 200);
 
             Texture back = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\back.png"
                 , 1800, 1200, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
@@ -47,15 +47,15 @@ namespace SydaTro.GameStates.GamePlay.Characters
             // stay in step.
             m_back = new MoveAnimation(true, back, frame_width, frame_height, 18, 6, 50);
 
-            Texture righthook = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\rightkick.png"
+            Texture rightKick = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\rightkick.png"
                 , 1200, 300, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
             // Attacks pass false where walk and idle pass true; that flag is the only constructor
             // difference between looping and one-shot moves.
-            m_rkick = new MoveAnimation(false, righthook, frame_width, frame_height, 3, 6, 100);
+            m_rkick = new MoveAnimation(false, rightKick, frame_width, frame_height, 3, 6, 100);
 
-            Texture leftHook = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\leftkick.png"
+            Texture leftKick = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\leftkick.png"
                 , 1200, 300, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
-            m_lkick = new MoveAnimation(false, leftHook, frame_width, frame_height, 3, 6, 100);
+            m_lkick = new MoveAnimation(false, leftKick, frame_width, frame_height, 3, 6, 100);
 
             Texture rightPunch = TextureLoader.FromFile(gr.device, "..\\..\\Graphics\\Characters\\Tempest\\rightpunch.png"
                 , 1200, 300, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());

@@ -100,17 +100,14 @@ namespace SydaTro.GameStates.GameMenus
             Player2Selected = true;
         }
 
-        /// <summary>
-        /// The Hercules handlers create a Rockslide.
-        /// </summary>
-        public void P1Hercules(IGameState gs, GameReference gr)
+        public void P1Rockslide(IGameState gs, GameReference gr)
         {
             ResetGroup(1);
             p1 = new Rockslide(gr, true);
             Player1Selected = true;
         }
 
-        public void P2Hercules(IGameState gs, GameReference gr)
+        public void P2Rockslide(IGameState gs, GameReference gr)
         {
             ResetGroup(2);
             p2 = new Rockslide(gr, false);
@@ -142,9 +139,9 @@ namespace SydaTro.GameStates.GameMenus
 
             // The last argument marks the button's player. The two player 1 buttons sit on the
             // left half and the two player 2 buttons on the right.
-            ButtonList.Add(new CharButton(5, 200, leftNormal, leftOver, leftClick, new Click(P1Hercules), this, gr, true));
+            ButtonList.Add(new CharButton(5, 200, leftNormal, leftOver, leftClick, new Click(P1Rockslide), this, gr, true));
             ButtonList.Add(new CharButton(244, 200, rightNormal, rightOver, rightClick, new Click(P1Tempest), this, gr, true));
-            ButtonList.Add(new CharButton(520, 200, leftNormal, leftOver, leftClick, new Click(P2Hercules), this, gr, false));
+            ButtonList.Add(new CharButton(520, 200, leftNormal, leftOver, leftClick, new Click(P2Rockslide), this, gr, false));
             ButtonList.Add(new CharButton(759, 200, rightNormal, rightOver, rightClick, new Click(P2Tempest), this, gr, false));
             
 

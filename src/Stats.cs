@@ -15,7 +15,7 @@ namespace SydaTro
 
         Queue<string> data;
         StreamWriter sw;
-        Thread pq;
+        Thread writer;
         bool stop = false;
 
         public Stats()
@@ -23,17 +23,17 @@ namespace SydaTro
             data = new Queue<string>();
             // The file name carries the current file time, so each run opens a new file.
             sw = new StreamWriter("out"+DateTime.Now.ToFileTime().ToString()+".txt",true);
-            pq = new Thread(Write);
-            pq.Priority = ThreadPriority.Lowest;
-            pq.IsBackground = true;
-            pq.Start();
+            writer = new Thread(Write);
+            writer.Priority = ThreadPriority.Lowest;
+            writer.IsBackground = true;
+            writer.Start();
         }
 
-        public void Append(string qp)
+        public void Append(string line)
         {
             lock (data)
             {
-                data.Enqueue(qp);
+                data.Enqueue(line);
             }
         }
 

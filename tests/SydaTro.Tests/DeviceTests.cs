@@ -148,12 +148,12 @@ namespace SydaTro.Tests
             Directory.SetCurrentDirectory(folder);
             Stats stats = new Stats();
             // It doesn't keep the game from quitting.
-            Assert.True(Game.Field<Thread>(stats, "pq").IsBackground);
+            Assert.True(Game.Field<Thread>(stats, "writer").IsBackground);
             Thread.Sleep(50);
             stats.Append("first");
             stats.Append("second");
             stats.Stop();
-            Game.Field<Thread>(stats, "pq").Join();
+            Game.Field<Thread>(stats, "writer").Join();
 
             using (FileStream file = new FileStream(Directory.GetFiles(folder, "out*.txt").Single(), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {

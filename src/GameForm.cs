@@ -93,7 +93,6 @@ namespace SydaTro
                 form.Left = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / 2 - form.Width/2;
                 form.Top = System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height / 2 - form.Height /2;
                 
-              List<String> list = new List<String>();
                 Sound s = Sound.QueueDirectory("..\\..\\Audio\\Music\\");
                 s.playList(true); 
               s.Volume = -1000;
@@ -183,7 +182,7 @@ namespace SydaTro
         {
             set
             {
-                player1 = (Character)value;
+                player1 = value;
             }
         }
         private void GameForm_Load(object sender, EventArgs e)

@@ -84,9 +84,8 @@ namespace SydaTro.GameStates.GameMenus
             pic6 = TextureLoader.FromFile(device, "..\\..\\Graphics\\Credits\\pic6.png", 354, 551, 1, 0, Microsoft.DirectX.Direct3D.Format.A8R8G8B8, Pool.Default, Filter.Default, Filter.Default, Color.Black.ToArgb());
             
 
-            // Of the three regular-weight fonts made here, only the last assignments to bfont and
-            // pfont are used for drawing.
-            Font myFont = new Font(device, new System.Drawing.Font("Verdana", 12.0f, FontStyle.Regular));
+            // Of the regular-weight fonts made here, only the last assignments to bfont and pfont
+            // are used for drawing.
             bfont = new Font(device, new System.Drawing.Font("Verdana", 12.0f, FontStyle.Regular));
             FileStream file = new FileStream(@"..\..\Text\Credits.txt",FileMode.Open,FileAccess.Read,FileShare.Read);
             StreamReader sr = new StreamReader(file);

@@ -100,9 +100,7 @@ namespace SydaTro.GameStates.GameMenus
 
             // Picks one of the two arenas with equal odds: Next(0, 2) returns 0 or 1.
             // CharSelect.Load picks again, so this choice gets replaced.
-            Random r = new Random();
-            int l = r.Next(0, 2);
-            if (l == 0)
+            if (random.Next(0, 2) == 0)
             {
                 gr.Level = new Cataclysm(gr);
             }

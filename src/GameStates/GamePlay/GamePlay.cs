@@ -459,8 +459,7 @@ namespace SydaTro.GameStates.GamePlay
                     sprite.Begin(SpriteFlags.AlphaBlend);
                     // Negating M11 of a 413 translation maps x to 413 - x. This mirrors player2's
                     // bar so it grows from the right edge.
-                    Matrix m = Matrix.Translation(0, 0, 0);
-                    m = Matrix.Translation(413, 0, 0);
+                    Matrix m = Matrix.Translation(413, 0, 0);
                     m.M11 = -m.M11;
 
                     int red = (int)(player2.HealthPercentage * 2.55f);
@@ -487,8 +486,7 @@ namespace SydaTro.GameStates.GamePlay
                 using (Sprite sprite = new Sprite(device))
                 {
                     sprite.Begin(SpriteFlags.AlphaBlend);
-                    Matrix m = Matrix.Translation(0, 0, 0);
-                    m = Matrix.Translation(413, 0, 0);
+                    Matrix m = Matrix.Translation(413, 0, 0);
                     m.M11 = -m.M11;
                     sprite.Transform = m;
 

@@ -118,7 +118,7 @@ namespace SydaTro.GameStates.GamePlay.Characters
             {
                 // Integer percentage, truncated; for example 37 of 120 health gives 30. If
                 // fullHealth is zero the float division gives infinity or NaN before the cast.
-                return (int)(((float)health / (float)fullHealth) * 100);
+                return (int)(((float)health / fullHealth) * 100);
             }
         }
 

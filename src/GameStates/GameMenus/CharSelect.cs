@@ -126,16 +126,16 @@ namespace SydaTro.GameStates.GameMenus
             ButtonList.Clear();
             CharButton.Initialize(device);
 
-            bg = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\Background.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+            bg = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\Background.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
 
-            leftNormal = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftNormal.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            leftOver = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftOver.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            leftClick = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftClick.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+            leftNormal = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftNormal.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
+            leftOver = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftOver.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
+            leftClick = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\LeftClick.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
 
 
-            rightNormal = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightNormal.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            rightOver = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightOver.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            rightClick = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightClick.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+            rightNormal = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightNormal.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
+            rightOver = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightOver.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
+            rightClick = TextureLoader.FromFile(device, @"..\..\Graphics\Characters\RightClick.png", 239, 403, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
 
             // The last argument marks the button's player. The two player 1 buttons sit on the
             // left half and the two player 2 buttons on the right.

@@ -46,9 +46,9 @@ namespace SydaTro.GameStates.GameMenus
             // Both textures are loaded at 1024x768 with point filtering; opaque black pixels are
             // treated as transparent through the colour key.
             bg = TextureLoader.FromFile(device, "..\\..\\Graphics\\HowTo\\Background.png", 1024,
-                        768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+                        768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             keyboard = TextureLoader.FromFile(device, "..\\..\\Graphics\\HowTo\\KeyboardOverlay.png", 1024,
-                        768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+                        768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             pfont = new Microsoft.DirectX.Direct3D.Font(device, new System.Drawing.Font("Verdana", 10f,
                         System.Drawing.FontStyle.Bold));
             // Setting the shared loaded flag under its lock lets Update hand over to this state's

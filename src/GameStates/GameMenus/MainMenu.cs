@@ -69,7 +69,7 @@ namespace SydaTro.GameStates.GameMenus
         /// </summary>
         public void Load()
         {
-            bg = TextureLoader.FromFile(device, @"..\..\Graphics\mainmenubg.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+            bg = TextureLoader.FromFile(device, @"..\..\Graphics\mainmenubg.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, System.Drawing.Color.Black.ToArgb());
 
             //Load Fonts
             bfont = new Font(device, new System.Drawing.Font("Continuum Medium", 40, System.Drawing.FontStyle.Regular));

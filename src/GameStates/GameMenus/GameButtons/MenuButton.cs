@@ -81,9 +81,9 @@ namespace SydaTro.GameStates.GameMenus.GameButtons
             {
                 device = t_device;
 
-                btn = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnNormal.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-                btnOver = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnOver.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-                btnDown = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnMainDown.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+                btn = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnNormal.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+                btnOver = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnOver.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+                btnDown = TextureLoader.FromFile(device, @"..\..\Graphics\Buttons\btnMainDown.png", width, height, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
             }
         }
 

@@ -12,9 +12,9 @@ namespace SydaTro.GameStates.GamePlay.GameLevels
         {
             // Each layer is loaded at 1024x768 with one mip level, and fully opaque black pixels
             // become the transparent color key.
-            over = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\Overlay.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            stars = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\StarScroll.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
-            bg = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\Background.png", 1024, 768, 1, 0, Format.R8G8B8, Pool.Managed, Filter.Point, Filter.Point, unchecked((int)0xff000000));
+            over = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\Overlay.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            stars = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\StarScroll.png", 1024, 768, 1, 0, Format.A8R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
+            bg = TextureLoader.FromFile(gr.device, @"..\..\Graphics\Levels\Cataclysm\Background.png", 1024, 768, 1, 0, Format.R8G8B8, Pool.Managed, Filter.Point, Filter.Point, Color.Black.ToArgb());
 
         }
 

@@ -235,13 +235,14 @@ namespace SydaTro
                 timeFrame = timer.ElapsedMilliseconds - timeElapsed;
                 // Samples where any axis reads exactly zero are ignored, and the timer is not
                 // reset for them.
-                if (CurrentJoystickState.X != 0 && CurrentJoystickState.Y != 0 && CurrentJoystickState.Z != 0)
+                JoystickState state = CurrentJoystickState;
+                if (state.X != 0 && state.Y != 0 && state.Z != 0)
                 {
                     try
                     {
                         // Integer division by the elapsed time; a zero interval throws, and the
                         // catch drops that sample.
-                        _acceleration = new Point(CurrentJoystickState.X / timeFrame, CurrentJoystickState.Y / timeFrame, CurrentJoystickState.Z / timeFrame);
+                        _acceleration = new Point(state.X / timeFrame, state.Y / timeFrame, state.Z / timeFrame);
                         timeElapsed = timer.ElapsedMilliseconds;
                         // Keeps only the last numHistory samples.
                         if (history.Count >= numHistory)

@@ -205,7 +205,7 @@ namespace SydaTro.GameStates.GamePlay
 
                         // This is the magnitude of the controller's X/Z reading. A value above
                         // 1100 counts as a swing and triggers a kick.
-                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[0].CurrentJoystickState.Z, 2));
+                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(joystickState.Z, 2));
 
                         if (result > 1100 && player1 != null)
                         {
@@ -220,7 +220,7 @@ namespace SydaTro.GameStates.GamePlay
                     {
                        Microsoft.DirectX.DirectInput.JoystickState joystickState = CheckReturn[1].CurrentJoystickState; //  Get joystick state
 
-                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(CheckReturn[1].CurrentJoystickState.Z, 2));
+                        double result = Math.Sqrt(Math.Pow(joystickState.X, 2) + Math.Pow(joystickState.Z, 2));
 
                         if (result > 1100 && player1 != null)
                         {
